@@ -1,0 +1,27 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+public class Loading : MonoBehaviour
+{
+	AsyncOperation Fill;
+	Image FillImage;
+	float Fillamount;
+	// Use this for initialization
+	void Start ()
+	{
+		// The Image must sit on the first child of this object's first child.
+		FillImage=transform.GetChild(0).gameObject.transform.GetChild(0).gameObject.transform.GetComponent<Image>();
+		Fill=Application.LoadLevelAsync(Application.loadedLevel + 1);
+		Debug.Log("Loading complete");
+		
+	}
+	
+	// Update is called once per frame
+	void Update ()
+	{
+		
+		FillImage.fillAmount=Fill.progress;
+		
+		
+	}
+}
