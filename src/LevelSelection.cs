@@ -20,8 +20,8 @@ public class LevelSelection : MonoBehaviour
         bgmusic.volume = PlayerPrefs.GetFloat("Music");
         tap.volume = PlayerPrefs.GetFloat("Sound");
         Time.timeScale=1;
-        // -1 is SleepTimeout.NeverSleep, so the screen stays on while the menu is open.
-        Screen.sleepTimeout=(-1);
+        // The screen stays on while the menu is open.
+        Screen.sleepTimeout=SleepTimeout.NeverSleep;
 
         // GetInt returns 0 for a missing key, so a fresh install starts at Level 1.
         if(PlayerPrefs.GetInt("Level")==0)

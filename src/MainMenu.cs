@@ -15,7 +15,7 @@ public class MainMenu : MonoBehaviour {
 	void Start ()
 	{
 		Time.timeScale=1;
-		Screen.sleepTimeout=(-1);
+		Screen.sleepTimeout=SleepTimeout.NeverSleep;
 	}
 	
 	
