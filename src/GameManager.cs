@@ -21,8 +21,6 @@ public class GameManager : MonoBehaviour {
 	public bool isFill,isStart;
 	[HideInInspector]
 	float time;
-	[HideInInspector]
-	string TempString;
 
 	private List<string> characters = new List<string>();
 
@@ -99,9 +97,8 @@ public class GameManager : MonoBehaviour {
 		characters.Clear ();
 		Objcounter = 0;
 		ObjectiveText.text = string.Empty;
-		TempString = Objective;
-		for (int i = 0; i < TempString.Length; i++) {
-			characters.Add (System.Convert.ToString(TempString [i]));
+		for (int i = 0; i < Objective.Length; i++) {
+			characters.Add (System.Convert.ToString(Objective [i]));
 		}
 		// The first letter appears after 0.2s and each later one 0.05s apart. These scaled-time
 		// timers halt while paused.
@@ -126,8 +123,7 @@ public class GameManager : MonoBehaviour {
 			turnonObj.SetActive(true);
 		}
 		if (instence.isCar) {
-			GameObject obj = GameObject.Find ("4x4 Police").gameObject;
-			obj.GetComponent<Rigidbody> ().isKinematic = false;
+			GameObject.Find ("4x4 Police").GetComponent<Rigidbody> ().isKinematic = false;
 		}
 		isStart = true;
 	}
@@ -191,14 +187,14 @@ public class GameManager : MonoBehaviour {
 	public void LevelPause(){
 		AdManager.instence.CallAds();
 		LevelPausePenal.SetActive (true);
-		CurrentCam.gameObject.GetComponent<AudioListener> ().enabled = false;
+		CurrentCam.GetComponent<AudioListener> ().enabled = false;
 		StartCoroutine (CallAds (0));
 		Time.timeScale = 0;
 	}
 
 	public void Resume(){
 		LevelPausePenal.SetActive (false);
-		CurrentCam.gameObject.GetComponent<AudioListener> ().enabled = true;
+		CurrentCam.GetComponent<AudioListener> ().enabled = true;
 		Time.timeScale = 1;
 	}
 

@@ -44,7 +44,7 @@ public class LevelSelection : MonoBehaviour
                 {
                     // Child 2 is the selection marker; it stays hidden until LevelBtn picks a
                     // level.
-                    item.gameObject.transform.GetChild(2).gameObject.SetActive(false);
+                    item.transform.GetChild(2).gameObject.SetActive(false);
                 }
                  
                 // Inclusive bound: buttons 0 through the saved Level are unlocked, e.g. Level 3
@@ -52,7 +52,7 @@ public class LevelSelection : MonoBehaviour
                 for(int i=0;i<=PlayerPrefs.GetInt("Level");i++)
                 {
                     TotalLevels1[i].interactable=true;
-                   TotalLevels1[i].gameObject.transform.GetChild(1).gameObject.SetActive(false);
+                   TotalLevels1[i].transform.GetChild(1).gameObject.SetActive(false);
                     
                 }
 
@@ -65,9 +65,9 @@ public class LevelSelection : MonoBehaviour
         tap.Play();
         foreach (var item in TotalLevels1)
         {
-            item.gameObject.transform.GetChild(2).gameObject.SetActive(false);
+            item.transform.GetChild(2).gameObject.SetActive(false);
         }
-        TotalLevels1[LevelNumber].gameObject.transform.GetChild(2).gameObject.SetActive(true);
+        TotalLevels1[LevelNumber].transform.GetChild(2).gameObject.SetActive(true);
         // The chosen button index is stored for the next scene to read.
         PlayerPrefs.SetInt("CLevel",LevelNumber);
         Play.SetActive(true);

@@ -10,7 +10,7 @@ public class Loading : MonoBehaviour
 	void Start ()
 	{
 		// The Image must sit on the first child of this object's first child.
-		FillImage=transform.GetChild(0).gameObject.transform.GetChild(0).gameObject.transform.GetComponent<Image>();
+		FillImage=transform.GetChild(0).GetChild(0).GetComponent<Image>();
 		Fill=Application.LoadLevelAsync(Application.loadedLevel + 1);
 		Debug.Log("Loading complete");
 		

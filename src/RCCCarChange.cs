@@ -38,7 +38,7 @@ public class RCCCarChange : MonoBehaviour
 		
 		for( int i = 0; i < vehicles.Length ; i++)
      	{
-          objects[i] = vehicles[i].gameObject;
+          objects[i] = vehicles[i];
      	}
 				
 		// Ownership is stored under the vehicle index as a key ("0", "1", ...); vehicle 0 is

@@ -42,7 +42,6 @@ namespace UnityEngine
 			this.name = name;
 			transform = AddComponent<Transform>();
 		}
-		public GameObject gameObject => this;
 		public bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 		public void SetActive(bool value) { activeSelf = value; }
 		public T AddComponent<T>() where T : Component, new()
