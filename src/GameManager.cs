@@ -248,20 +248,20 @@ public class GameManager : MonoBehaviour {
 		}
 	}
 
-	public void Convert(GameObject Obj1, GameObject Obj1Cam, GameObject Obj2, GameObject Obj2Cam)
+	public void Convert(GameObject From, GameObject FromCam, GameObject To, GameObject ToCam)
 	{
 		Bike2.SetActive (false);
 		Bike3.SetActive (false);
 		// Pause and Resume toggle the AudioListener on CurrentCam, so it must follow the active
 		// camera.
-		CurrentCam = Obj2Cam;
-		bl_MiniMap.instence.m_Target = Obj2;
-		// Copy the pose before Obj1 is disabled.
-		Obj2.transform.position = Obj1.transform.position;
-		Obj2.transform.rotation = Obj1.transform.rotation;
-		Obj1.SetActive (false);
-		Obj1Cam.SetActive (false);
-		Obj2.SetActive (true);
-		Obj2Cam.SetActive (true);
+		CurrentCam = ToCam;
+		bl_MiniMap.instence.m_Target = To;
+		// Copy the pose before From is disabled.
+		To.transform.position = From.transform.position;
+		To.transform.rotation = From.transform.rotation;
+		From.SetActive (false);
+		FromCam.SetActive (false);
+		To.SetActive (true);
+		ToCam.SetActive (true);
 	}
 }

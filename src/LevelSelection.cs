@@ -87,7 +87,7 @@ public class LevelSelection : MonoBehaviour
     {
         tap.Play();
         AdManager.instence.CallAds();
-        StartCoroutine(LoadAsync2());
+        StartCoroutine(LoadPreviousAsync());
 
     }
     IEnumerator LoadAsync()
@@ -110,7 +110,7 @@ public class LevelSelection : MonoBehaviour
             yield return null;
         }
     }
-    IEnumerator LoadAsync2()
+    IEnumerator LoadPreviousAsync()
     {
         AsyncOperation operation = SceneManager.LoadSceneAsync(Application.loadedLevel - 1);
         operation.allowSceneActivation = false;

@@ -3,7 +3,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 public class Loading : MonoBehaviour
 {
-	AsyncOperation Fill;
+	AsyncOperation LoadOperation;
 	Image FillImage;
 	float Fillamount;
 	// Use this for initialization
@@ -11,7 +11,7 @@ public class Loading : MonoBehaviour
 	{
 		// The Image must sit on the first child of this object's first child.
 		FillImage=transform.GetChild(0).GetChild(0).GetComponent<Image>();
-		Fill=Application.LoadLevelAsync(Application.loadedLevel + 1);
+		LoadOperation=Application.LoadLevelAsync(Application.loadedLevel + 1);
 		Debug.Log("Loading complete");
 		
 	}
@@ -20,7 +20,7 @@ public class Loading : MonoBehaviour
 	void Update ()
 	{
 		
-		FillImage.fillAmount=Fill.progress;
+		FillImage.fillAmount=LoadOperation.progress;
 		
 		
 	}

@@ -190,7 +190,7 @@ public class RCCCarChange : MonoBehaviour
 	public void BackMethod()
 	{
 		tap.Play();
-		StartCoroutine(LoadAsync2());
+		StartCoroutine(LoadPreviousAsync());
 	}
 	IEnumerator LoadAsync()
 	{
@@ -208,7 +208,7 @@ public class RCCCarChange : MonoBehaviour
 			yield return null;
 		}
 	}
-		IEnumerator LoadAsync2()
+		IEnumerator LoadPreviousAsync()
 	{
 		AsyncOperation operation = SceneManager.LoadSceneAsync(Application.loadedLevel - 1);
 		operation.allowSceneActivation = false;
